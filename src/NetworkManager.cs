@@ -29,7 +29,7 @@ public abstract class NetworkManager
 		hostID = NetworkTransport.AddHost(topology, 49611);
 
 		byte err;
-		masterServerID = NetworkTransport.Connect(hostID, "203.0.113.10", 49610, 0, out err);
+		masterServerID = NetworkTransport.Connect(hostID, System.Environment.GetEnvironmentVariable("MASTER_SERVER_ADDRESS") ?? "203.0.113.10", 49610, 0, out err);
 	}
 
 	public static void indicateIsServer(bool value)
@@ -176,6 +176,13 @@ public abstract class NetworkManager
 				targetID = buffer.readInt();
 				Debug.Log("Target change requested");
 				Requests.changeTarget(unitID, targetID);
+				break;
+
+			case PacketCode.requestOrder:
+				unitID = buffer.readInt();
+				string order = buffer.readString();
+				Debug.Log("Order requested");
+				Requests.unitOrder(unitID, order);
 				break;
 
 		}

@@ -1,0 +1,5 @@
+public enum ClassType
+{
+  Ship,
+  Missile
+}

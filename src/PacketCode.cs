@@ -1,0 +1,13 @@
+public enum PacketCode
+{
+	isServer,
+	Message,
+	ServerAvailable,
+	removePath,
+	changePathAndPos,
+	changeTarget,
+	deployUnit,
+	requestMovement,
+	requestChangeTarget,
+	requestOrder
+}

@@ -1,0 +1,6 @@
+public enum Relation
+{
+  Player,
+  Ennemy,
+  Unknown
+}
