@@ -6,7 +6,7 @@ using System.Net.Sockets;
 
 namespace UnityEngine.Networking
 {
-  public enum QosType { Unreliable, ReliableSequenced }
+  public enum QosType { ReliableSequenced }
 
   public enum NetworkEventType { DataEvent, ConnectEvent, DisconnectEvent, Nothing }
 

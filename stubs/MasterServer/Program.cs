@@ -33,10 +33,6 @@ public static class MasterServer
         Console.WriteLine ("connected " + peer + " (connection " + connectionId + ")");
         continue;
       }
-      if (ev == NetworkEventType.DisconnectEvent) {
-        Console.WriteLine ("disconnected " + peer);
-        continue;
-      }
       try {
         Buffer buffer = new Buffer (bytes);
         int code = buffer.readInt ();
