@@ -19,10 +19,7 @@ namespace UnityEngine.Networking
 
   public class HostTopology
   {
-    public ConnectionConfig config;
-    public int maxDefaultConnections;
-
-    public HostTopology (ConnectionConfig config, int maxDefaultConnections) { this.config = config; this.maxDefaultConnections = maxDefaultConnections; }
+    public HostTopology (ConnectionConfig config, int maxDefaultConnections) { }
   }
 
   public static class NetworkTransport

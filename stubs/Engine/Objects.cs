@@ -38,11 +38,6 @@ namespace UnityEngine
     {
       Engine.rootOf (target).kept = true;
     }
-
-    public override string ToString ()
-    {
-      return name;
-    }
   }
 
   public class GameObject : Object

@@ -59,7 +59,6 @@ namespace UnityEngine.EventSystems
   public class EventSystem : Behaviour
   {
     public static EventSystem current;
-    public GameObject currentSelectedGameObject;
 
     public EventSystem ()
     {
@@ -68,7 +67,6 @@ namespace UnityEngine.EventSystems
 
     public void SetSelectedGameObject (GameObject selected, BaseEventData pointer)
     {
-      currentSelectedGameObject = selected;
     }
   }
 }
