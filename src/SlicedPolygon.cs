@@ -73,7 +73,7 @@ public class SlicedPolygon
   }
 
   /// <summary>
-  /// Distance in game units to the nearest edge of any ring.
+  /// Distance in meters to the nearest edge of any ring.
   /// </summary>
   public float distanceTo (GameVertex p)
   {
@@ -81,7 +81,7 @@ public class SlicedPolygon
     foreach (Segment s in getEdges ()) {
       res = Math.Min (res, s.distanceTo (p));
     }
-    return res;
+    return res * 1000;
   }
 
   /// <summary>

@@ -36,8 +36,10 @@ public class JobTests
   public void altitudeIsTheTerrainsOrBlendedTowardTheNextHigher ()
   {
     Assert.Equal (100, GameController.altitudeAt (new GameVertex (500, -500)));
-    Assert.Equal (100 * (10000 - 70) / 10000f, GameController.altitudeAt (new GameVertex (350, -500)), 2);
-    Assert.Equal (-100 * 200 / 10000f, GameController.altitudeAt (new GameVertex (100, -500)), 2);
+    Assert.Equal (0, GameController.altitudeAt (new GameVertex (350, -500)), 2);
+    Assert.Equal (50, GameController.altitudeAt (new GameVertex (415, -500)), 2);
+    Assert.Equal (-100, GameController.altitudeAt (new GameVertex (100, -500)), 2);
+    Assert.Equal (-50, GameController.altitudeAt (new GameVertex (295, -500)), 2);
     Assert.Equal (-10000, GameController.altitudeAt (new GameVertex (-50, 50)));
   }
 

@@ -79,7 +79,7 @@ public class RuleTests
     SlicedPolygon cut = sea.difference (1, new List<SlicedPolygon> { sea, island });
     Assert.False (cut.isPointInside (new GameVertex (50, 50)));
     Assert.True (cut.isPointInside (new GameVertex (20, 50)));
-    Assert.Equal (10, cut.distanceTo (new GameVertex (50, 50)), 3);
+    Assert.Equal (10000, cut.distanceTo (new GameVertex (50, 50)), 1);
     Assert.True (cut.intersect (new Segment (new GameVertex (20, 50), new GameVertex (50, 50))));
     Assert.Single (cut.getDisjointCheesePolygons ());
   }
