@@ -179,6 +179,31 @@ public class JobTests
   }
 
   [Fact]
+  public void aServerTheMasterListsIsShownWithItsConnectButton ()
+  {
+    MethodInfo decode = typeof(NetworkManager).GetMethod ("decode", BindingFlags.NonPublic | BindingFlags.Static);
+    Buffer available = new Buffer (PacketCode.ServerAvailable);
+    available.writeString ("127.0.0.7");
+    available.writeInt (49611);
+    decode.Invoke (null, new object[] { new Buffer (available.getArray ()) });
+
+    Immortal immortal = new GameObject ("Immortal").AddComponent<Immortal> ();
+    // Marked as started, so that its Start opens no connection to the master server.
+    typeof(MonoBehaviour).GetField ("started", BindingFlags.NonPublic | BindingFlags.Instance).SetValue (immortal, true);
+    FieldInfo onClientStart = typeof(Immortal).GetField ("onClientStart", BindingFlags.NonPublic | BindingFlags.Static);
+    onClientStart.SetValue (null, true);
+    try {
+      Engine.step ();
+      Rect address = Assert.Single (Engine.gui, g => g.Item1 == "label" && g.Item3 == "127.0.0.7").Item2;
+      Assert.Contains (Engine.gui, g => g.Item1 == "label" && g.Item3 == "49611" && g.Item2.y == address.y);
+      Assert.Contains (Engine.gui, g => g.Item1 == "button" && g.Item3 == "Connect" && g.Item2.y == address.y);
+    } finally {
+      onClientStart.SetValue (null, false);
+      UnityEngine.Object.Destroy (immortal.gameObject);
+    }
+  }
+
+  [Fact]
   public void zoomScalesTheCameraAndEveryUnitAlike ()
   {
     float size = Camera.main.orthographicSize;
