@@ -121,7 +121,7 @@ public static class Program
     Camera camera = Camera.main;
     Console.WriteLine ("camera at " + (Vector2)camera.transform.position + " size " + camera.orthographicSize);
     List<DeployedUnit> units = (List<DeployedUnit>)typeof(GameController).GetField ("units", BindingFlags.NonPublic | BindingFlags.Static).GetValue (null);
-    foreach (DeployedUnit unit in units) {
+    foreach (DeployedUnit unit in units ?? new List<DeployedUnit> ()) {
       GameObject o = ((GameObject)typeof(DeployedUnit).GetField ("gameObject", BindingFlags.NonPublic | BindingFlags.Instance).GetValue (unit));
       bool selected = o.transform.FindChild ("Selection").GetComponent<SpriteRenderer> ().enabled;
       Console.WriteLine ("unit " + unit.getID () + " " + unit.getClass ().getName () + " at " + (Vector2)Converter.metersToGameCoo (unit.getPosition ()).getVector ()
