@@ -75,8 +75,7 @@ public class Class
 
   public static JObject jsonFromFile (string jsonPath)
   {
-    // The reader is never closed.
-    StreamReader reader = File.OpenText (jsonPath);
+    using StreamReader reader = File.OpenText (jsonPath);
     return (JObject)JToken.ReadFrom (new JsonTextReader (reader));
   }
 

@@ -149,7 +149,7 @@ public class GameController : MonoBehaviour
 
         foreach (DeployedUnit unit in units)
         {
-            unit.move(Time.fixedDeltaTime);
+            unit.move(Time.deltaTime);
             if (NetworkManager.isServer())
             {
                 unit.updateFireMissiles();
@@ -302,16 +302,20 @@ public class GameController : MonoBehaviour
         sprites.Add(new Dictionary<Relation, Sprite>());
         sprites[0].Add(Relation.Player, Resources.Load("Sprites/Units/Navy/player", typeof(Sprite)) as Sprite);
         sprites[0].Add(Relation.Ennemy, Resources.Load("Sprites/Units/Navy/ennemy", typeof(Sprite)) as Sprite);
+        sprites[0].Add(Relation.Unknown, Resources.Load("Sprites/Units/Navy/unknown", typeof(Sprite)) as Sprite);
         sprites.Add(new Dictionary<Relation, Sprite>());
         sprites[1].Add(Relation.Player, Resources.Load("Sprites/Units/Planes/player", typeof(Sprite)) as Sprite);
         sprites[1].Add(Relation.Ennemy, Resources.Load("Sprites/Units/Planes/ennemy", typeof(Sprite)) as Sprite);
+        sprites[1].Add(Relation.Unknown, Resources.Load("Sprites/Units/Planes/unknown", typeof(Sprite)) as Sprite);
         selections = new List<Dictionary<Relation, Sprite>>();
         selections.Add(new Dictionary<Relation, Sprite>());
         selections[0].Add(Relation.Player, Resources.Load("Sprites/Selections/Navy/player", typeof(Sprite)) as Sprite);
         selections[0].Add(Relation.Ennemy, Resources.Load("Sprites/Selections/Navy/ennemy", typeof(Sprite)) as Sprite);
+        selections[0].Add(Relation.Unknown, Resources.Load("Sprites/Selections/Navy/unknown", typeof(Sprite)) as Sprite);
         selections.Add(new Dictionary<Relation, Sprite>());
         selections[1].Add(Relation.Player, Resources.Load("Sprites/Selections/Planes/player", typeof(Sprite)) as Sprite);
         selections[1].Add(Relation.Ennemy, Resources.Load("Sprites/Selections/Planes/ennemy", typeof(Sprite)) as Sprite);
+        selections[1].Add(Relation.Unknown, Resources.Load("Sprites/Selections/Planes/unknown", typeof(Sprite)) as Sprite);
 
         relationMaterials = new Dictionary<Relation, Material>();
         relationMaterials.Add(Relation.Player, Resources.Load("Materials/RelationsMaterials/Player", typeof(Material)) as Material);

@@ -21,7 +21,7 @@ public abstract class Module
 
 	public static JObject jsonFromFile(string jsonPath)
 	{
-		StreamReader sr = File.OpenText(jsonPath);
+		using StreamReader sr = File.OpenText(jsonPath);
 		return (JObject)JToken.ReadFrom(new JsonTextReader(sr));
 	}
 

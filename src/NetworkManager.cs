@@ -85,11 +85,17 @@ public abstract class NetworkManager
 		if(recConnexionId == masterServerID)
 		{
 			Debug.Log("Disconnected from master server");
+			connectedToMasterServer = false;
 		}
 		else if(recConnexionId == serverID)
 		{
 			Debug.Log("Disconnected from server");
 			connectingToServer = false;
+			connectedToServer = false;
+		}
+		else
+		{
+			clientIDs.Remove(recConnexionId);
 		}
 		break;
 

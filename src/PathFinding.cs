@@ -149,6 +149,7 @@ public abstract class PathFinding
 				if(edge == null) //Pas d'arête mais un point en commun
 				{
 					previousTriangle.vertexShared(triangle, out pCourante);
+					sharedEdges.Add(new Segment(pCourante, pCourante));
 				}
 				else
 				{
@@ -240,7 +241,7 @@ public abstract class PathFinding
 			for(int i = 0; i < scores.Count; i++)
 			{
 				int index = scores[i]._1;
-				scores.RemoveAt(i);
+				scores.RemoveAt(i--);
 				if(index <= 0 || index >= pointList.Count-1)
 					continue;
 

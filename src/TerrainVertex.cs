@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Terrain vertex. Equality is loose here, so vertices less than 1 unit apart count as equal.
+/// Terrain vertex. Equality is loose here, so vertices that round to the same whole point count as equal.
 /// </summary>
 public class TerrainVertex : GameVertex //A point that makes up a triangle of terrain.
 {
@@ -28,9 +28,8 @@ public class TerrainVertex : GameVertex //A point that makes up a triangle of te
       return false;
     }
 
-    // Equal when the points are less than 1 unit apart. Two vertices that are equal this way can
-    // still land in different hash buckets when they round differently, for example x 0.4 and 0.6.
-    return (v.vec - vec).magnitude < 1;
+    // Equal when the points round to the same whole point, as GetHashCode does.
+    return Mathf.Round (v.vec.x) == Mathf.Round (vec.x) && Mathf.Round (v.vec.y) == Mathf.Round (vec.y);
   }
 
   public override int GetHashCode ()

@@ -61,9 +61,11 @@ public class Vector //A vector in 3d space
     Vector a = this.normalized ();
     Vector b = other.normalized ();
     float d = a.dot (b);
-    // Rounding can push the dot product just above 1, which would make Acos return NaN.
+    // Rounding can push the dot product just past 1 or -1, which would make Acos return NaN.
     if (d > 1) {
       d = 1;
+    } else if (d < -1) {
+      d = -1;
     }
 
     // Positive when other lies counter-clockwise of this.

@@ -18,13 +18,12 @@ public class VolumeTerrain //a volume-mesh of the terrain, for whole terrain col
 
     List<Vector3> points = new List<Vector3> ();
     List<int> indices = new List<int> ();
-    // Grid of GRIDE_SIZE by GRIDE_SIZE samples. The step is range / GRIDE_SIZE, so the last row
-    // stops one step short of maxX and maxY. With size 5 over 0..100 the samples are 0, 20, 40, 60
-    // and 80.
+    // Grid of GRIDE_SIZE by GRIDE_SIZE samples. The step is range / (GRIDE_SIZE - 1), so the last
+    // row lies on maxX and maxY. With size 5 over 0..100 the samples are 0, 25, 50, 75 and 100.
     for (int i = 0; i < Constants.GRIDE_SIZE; i++) {
       for (int j = 0; j < Constants.GRIDE_SIZE; j++) {
-        float x = GameController.minX + i * (GameController.maxX - GameController.minX) / Constants.GRIDE_SIZE;
-        float y = GameController.minY + j * (GameController.maxY - GameController.minY) / Constants.GRIDE_SIZE;
+        float x = GameController.minX + i * (GameController.maxX - GameController.minX) / (Constants.GRIDE_SIZE - 1);
+        float y = GameController.minY + j * (GameController.maxY - GameController.minY) / (Constants.GRIDE_SIZE - 1);
         float z = GameController.altitudeAt (new GameVertex (x, y));
         // Altitude is negated because the camera looks along +z (NORMAL is 0, 0, -1), so higher
         // ground sits closer to the camera.

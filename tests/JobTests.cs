@@ -30,6 +30,8 @@ public class JobTests
     Assert.Contains (triangles, t => t.getTerrain ().getAltitude () < 0 && t.getNeighborgs ().Any (n => n.getTerrain () != t.getTerrain ()));
     foreach (DeployedUnit ship in World.units.Take (2))
       Assert.Contains (triangles, t => t.getTerrain ().getAltitude () < 0 && t.isPointInside (Converter.metersToGameCoo (ship.getPosition ())));
+    Vector3[] grid = Engine.sceneObjects ().Single (o => o.GetComponent<MeshRenderer> () != null && !o.GetComponent<MeshRenderer> ().enabled).GetComponent<MeshFilter> ().mesh.vertices;
+    Assert.Equal (new Vector2 (GameController.maxX, GameController.maxY), new Vector2 (grid.Max (v => v.x), grid.Max (v => v.y)));
   }
 
   [Fact]
@@ -54,6 +56,8 @@ public class JobTests
     Toggle toggle = Assert.Single (World.game.nonStaticSelectedUnitsContent.GetComponentsInChildren<Toggle> ());
     Assert.True (toggle.isOn);
     Assert.Equal ("Frigate", toggle.transform.FindChild ("UnitName").GetComponent<Text> ().text);
+    Assert.NotNull (GameController.getSprite (1, Visibility.Unknown, Relation.Ennemy));
+    Assert.NotNull (GameController.getSelection (1, Visibility.Unknown, Relation.Ennemy));
 
     World.click (0, World.at (corvette));
     Assert.Equal (new[] { corvette }, World.selected);
@@ -91,8 +95,14 @@ public class JobTests
     World.click (1, end);
     for (int i = 0; i < 300000 && ship.getPath () != null; i++) {
       Engine.step ();
-      if (i == 2000)
+      if (i == 2000) {
         Assert.True (ship.getcurrentSpeed () > 0);
+        Vertex before = ship.getPosition ();
+        Time.deltaTime = 0.5f;
+        Engine.step ();
+        Time.deltaTime = Time.fixedDeltaTime;
+        Assert.Equal (ship.getcurrentSpeed () * 0.5f, (ship.getPosition () - before).norm (), 2);
+      }
     }
     Assert.Null (ship.getPath ());
     Assert.True ((end - World.at (ship)).magnitude < 0.01f);

@@ -102,6 +102,8 @@ public class RuleTests
     Assert.Same (v, vertices.getUnique (new TerrainVertex (10.3, 5.1)));
     TerrainVertex w = vertices.getUnique (new TerrainVertex (20, 5));
     Assert.NotSame (v, w);
+    TerrainVertex a = new TerrainVertex (30.4, 5), b = new TerrainVertex (30.6, 5);
+    Assert.Equal (a.GetHashCode () == b.GetHashCode (), a.Equals (b));
 
     Set<TerrainSegment> segments = new Set<TerrainSegment> ();
     TerrainSegment s = segments.getUnique (new TerrainSegment (v, w));
@@ -135,5 +137,6 @@ public class RuleTests
     Assert.Equal (Math.PI, ship.getAngle (), 5);
     Assert.Equal (new Vertex (99000, -100000, 0), ship.getPosition ());
     Assert.Null (ship.getPath ());
+    Assert.Equal (Math.PI, Math.Abs (new Vector (1, 4, 0).angle (new Vector (-1, -4, 0))), 5);
   }
 }

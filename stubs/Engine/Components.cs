@@ -177,6 +177,8 @@ namespace UnityEngine
   public static class Time
   {
     public static float fixedDeltaTime = 0.02f;
+    // The length of the frame being run; the host runs one every fixedDeltaTime.
+    public static float deltaTime = fixedDeltaTime;
   }
 
   // The input of the coming frame, set by the host; Engine.step clears it after each frame.
