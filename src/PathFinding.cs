@@ -225,7 +225,7 @@ public abstract class PathFinding
 		for(int i = 1; i < pointList.Count-1; i++)
 		{
 			deleted.Add(false);
-			scores.Add(new Tuple<int, double>(i, Math.Acos(Segment.dot((pointList[i-1] - pointList[i]).getValue().normalized, (pointList[i+1] - pointList[i]).getValue().normalized))));
+			scores.Add(new Tuple<int, double>(i, Math.Acos(Math.Clamp(Segment.dot((pointList[i-1] - pointList[i]).getValue().normalized, (pointList[i+1] - pointList[i]).getValue().normalized), -1f, 1f))));
 		}
 		deleted.Add(false);
 		scores.Add(new Tuple<int, double>(pointList.Count-1, 0));
