@@ -2,8 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Keeps one element per Equals class, in insertion order. Lookups go through GetHashCode, so
-/// loosely equal elements that hash differently are both kept.
+/// Keeps one element per Equals class, in insertion order. Lookups go through GetHashCode.
 /// </summary>
 public class Set<T> : IEnumerable<T>
 {
