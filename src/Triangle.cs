@@ -8,39 +8,39 @@ using UnityEngine;
 /// </summary>
 public class Triangle
 {
-  protected GameVertex h;
-  protected GameVertex m;
-  protected GameVertex n;
+  protected GameVertex a;
+  protected GameVertex b;
+  protected GameVertex c;
   protected List<Segment> segments;
 
   public Triangle (GameVertex v1, GameVertex v2, GameVertex v3)
   {
-    h = v1;
-    m = v2;
-    n = v3;
+    a = v1;
+    b = v2;
+    c = v3;
     createSegments ();
   }
 
   private void createSegments () //creates all 3 segments that make up this triangle.
   {
     segments = new List<Segment> ();
-    segments.Add (new Segment (h, m));
-    segments.Add (new Segment (m, n));
-    segments.Add (new Segment (n, h));
+    segments.Add (new Segment (a, b));
+    segments.Add (new Segment (b, c));
+    segments.Add (new Segment (c, a));
   }
 
   /// <summary>
-  /// Indices 0 to 2 give h, m and n. Any other index returns null instead of throwing.
+  /// Indices 0 to 2 give a, b and c. Any other index returns null instead of throwing.
   /// </summary>
   public GameVertex this [int index] {
 
     get {
       if (index == 0) {
-        return h;
+        return a;
       } else if (index == 1) {
-        return m;
+        return b;
       } else if (index == 2) {
-        return n;
+        return c;
       } else {
         return null;
       }
@@ -53,9 +53,9 @@ public class Triangle
   public Contour getContour ()
   {
     ContourBuilder builder = new ContourBuilder ();
-    builder.addVertex (h);
-    builder.addVertex (m);
-    builder.addVertex (n);
+    builder.addVertex (a);
+    builder.addVertex (b);
+    builder.addVertex (c);
     return builder.build ();
   }
 
@@ -71,9 +71,9 @@ public class Triangle
   public bool isPointInside (GameVertex p)
   {
     //Sign-method to determine if position p is inside triangle.
-    bool b1 = sign (p.getVector (), h.getVector (), m.getVector ()) < 0.0f;
-    bool b2 = sign (p.getVector (), m.getVector (), n.getVector ()) < 0.0f;
-    bool b3 = sign (p.getVector (), n.getVector (), h.getVector ()) < 0.0f;
+    bool b1 = sign (p.getVector (), a.getVector (), b.getVector ()) < 0.0f;
+    bool b2 = sign (p.getVector (), b.getVector (), c.getVector ()) < 0.0f;
+    bool b3 = sign (p.getVector (), c.getVector (), a.getVector ()) < 0.0f;
 
     return ((b1 == b2) && (b2 == b3));
   }
@@ -104,32 +104,32 @@ public class Triangle
     bool isShared = false;
     shared = new GameVertex (new Vector2 (float.NaN, float.NaN));
 
-    if (h == other.h) {
-      shared = h;
+    if (a == other.a) {
+      shared = a;
       isShared = true;
-    } else if (h == other.m) {
-      shared = h;
+    } else if (a == other.b) {
+      shared = a;
       isShared = true;
-    } else if (h == other.n) {
-      shared = h;
+    } else if (a == other.c) {
+      shared = a;
       isShared = true;
-    } else if (m == other.h) {
-      shared = m;
+    } else if (b == other.a) {
+      shared = b;
       isShared = true;
-    } else if (m == other.m) {
-      shared = m;
+    } else if (b == other.b) {
+      shared = b;
       isShared = true;
-    } else if (m == other.n) {
-      shared = m;
+    } else if (b == other.c) {
+      shared = b;
       isShared = true;
-    } else if (n == other.h) {
-      shared = n;
+    } else if (c == other.a) {
+      shared = c;
       isShared = true;
-    } else if (n == other.m) {
-      shared = n;
+    } else if (c == other.b) {
+      shared = c;
       isShared = true;
-    } else if (n == other.n) {
-      shared = n;
+    } else if (c == other.c) {
+      shared = c;
       isShared = true;
     }
 
