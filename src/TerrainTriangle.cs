@@ -18,9 +18,9 @@ public class TerrainTriangle : Triangle
   private DTerrain terrain;
 
   // Variables needed for navigation-calculations
-  private TerrainTriangle o;
-  private double q;
-  private bool u;
+  private TerrainTriangle previousTriangle;
+  private double pathWeight;
+  private bool isProcessed;
 
   private List<TerrainTriangle> neighborgs = null;
 
@@ -97,28 +97,28 @@ public class TerrainTriangle : Triangle
 
   public TerrainTriangle previous {
     get {
-      return o;
+      return previousTriangle;
     }
     set {
-      o = value;
+      previousTriangle = value;
     }
   }
 
   public double weight {
     get {
-      return q;
+      return pathWeight;
     }
     set {
-      q = value;
+      pathWeight = value;
     }
   }
 
   public bool processed {
     get {
-      return u;
+      return isProcessed;
     }
     set {
-      u = value;
+      isProcessed = value;
     }
   }
 }
