@@ -8,9 +8,9 @@ public class EngineModule : Module
 
 	public EngineModule(JObject json) : base(json)
 	{
-		this.maxSpeed = (float)(float)json["maxSpeed"];
-		this.acceleration = (float)(float)json["acceleration"];
-		this.angularSpeed = (float)(float)json["angularSpeed"];
+		this.maxSpeed = (float)json["maxSpeed"];
+		this.acceleration = (float)json["acceleration"];
+		this.angularSpeed = (float)json["angularSpeed"];
 	}
 
 	public static EngineModule[] loadModules(string[] filenames)
