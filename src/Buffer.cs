@@ -8,7 +8,7 @@ public class Buffer
 
 	public Buffer(PacketCode code)
 	{
-		this.array = new byte[1024];
+		this.array = new byte[Constants.BUFFER_SIZE];
 		this.index = 0;
 		writeInt((int)code);
 	}

@@ -51,8 +51,8 @@ public abstract class NetworkManager
 		int recConnexionId;
 		int recHostId;
 		int recChanelId;
-		byte[]recBuffer = new byte[1024];
-		int bufferSize = 1024;
+		byte[]recBuffer = new byte[Constants.BUFFER_SIZE];
+		int bufferSize = Constants.BUFFER_SIZE;
 		int dataSize;
 		byte err;
 		switch (NetworkTransport.Receive(out recHostId, out recConnexionId, out recChanelId, recBuffer, bufferSize, out dataSize, out err))
