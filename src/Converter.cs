@@ -10,7 +10,7 @@ public abstract class Converter //class used to convert between different types.
 
   public static Vector2 intPointToVector (IntPoint point)
   {
-    return new Vector2 ((float)(point.X / coeff), (float)(point.Y / coeff));
+    return new Vector2 (point.X / coeff, point.Y / coeff);
   }
 
   public static Vector2 netVertexToVector (TriangleNet.Geometry.Vertex point)
@@ -20,7 +20,7 @@ public abstract class Converter //class used to convert between different types.
 
   public static IntPoint vectorToIntPoint (Vector2 point)
   {
-    return new IntPoint ((double)(point.x * coeff), (double)(point.y * coeff));
+    return new IntPoint (point.x * coeff, point.y * coeff);
   }
 
   /// <summary>
