@@ -83,7 +83,7 @@ public class GameController : MonoBehaviour
         List<MapPolygon> map = parseMap();
         genMap(map);
 
-        VolumeTerrain terrain = new VolumeTerrain();
+        new VolumeTerrain();
 
         loadModules();
         loadClasses();
